@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using TiltFive;
+using UnityEngine;
+
+namespace Uno
+{
+// Tilt 5 implementation
+    public class Tilt5InputDevice : InputDevice
+    {
+        // Initialization function called on start of instantiation
+        public override void Initialize()
+        {
+            // Initialize controls
+            m_controls = new Dictionary<InputControl.eID, InputControl>();
+            // Keyed by generic control id, so listeners never see the wand's button names.
+            // Initialize replaces any earlier dictionary.
+            m_controls[InputControl.eID.BUTTON_A] = new Tilt5Button(InputControl.eID.BUTTON_A, TiltFive.Input.WandButton.VIRTUAL_LEFT);
+            m_controls[InputControl.eID.BUTTON_B] = new Tilt5Button(InputControl.eID.BUTTON_B, TiltFive.Input.WandButton.VIRTUAL_DOWN);
+            m_controls[InputControl.eID.BUTTON_X] = new Tilt5Button(InputControl.eID.BUTTON_X, TiltFive.Input.WandButton.VIRTUAL_RIGHT);
+            m_controls[InputControl.eID.BUTTON_Y] = new Tilt5Button(InputControl.eID.BUTTON_Y, TiltFive.Input.WandButton.VIRTUAL_UP);
+            m_controls[InputControl.eID.BUTTON_1] = new Tilt5Button(InputControl.eID.BUTTON_1, TiltFive.Input.WandButton.BUMPER_RIGHT);
+            m_controls[InputControl.eID.BUTTON_2] = new Tilt5Button(InputControl.eID.BUTTON_2, TiltFive.Input.WandButton.BUMPER_LEFT);
+            m_controls[InputControl.eID.BUTTON_START] = new Tilt5Button(InputControl.eID.BUTTON_START, TiltFive.Input.WandButton.CENTER);
+            m_controls[InputControl.eID.BUTTON_LEFT_THUMB] = new Tilt5Button(InputControl.eID.BUTTON_START, TiltFive.Input.WandButton.STICK_CLICK);
+            // Analog trigger values at or above 0.2 count as pressed.
+            m_controls[InputControl.eID.BUTTON_TRIGGER] = new Tilt5TriggerButton(InputControl.eID.BUTTON_TRIGGER, "Trigger", 0.2f);
+            // Exposes the raw analog value alongside the thresholded button built on the same
+            // trigger.
+            m_controls[InputControl.eID.TRIGGER] = new Tilt5Trigger(InputControl.eID.TRIGGER, "Trigger");
+            m_controls[InputControl.eID.JOYSTICK] = new Tilt5Joystick(InputControl.eID.JOYSTICK, "Horizontal", "Vertical");
+        }
+
+        private void OnDestroy()
+        {
+        }
+
+        // Function checks current input state
+        public override void Update()
+        {
+            // Update all controls
+            foreach (InputControl.eID id in m_controls.Keys)
+            {
+                // Every entry is a concrete Tilt5 control, so none of these calls reaches a base
+                // Update that throws.
+                m_controls[id].Update();
+            }
+        }
+
+        public override void StartRumble(float intensity)
+        {
+        }
+
+        public override void StopRumble()
+        {
+        }
+    }
+}

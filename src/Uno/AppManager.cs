@@ -40,6 +40,7 @@ namespace Uno
         {
             state = eState.ACTIVE;
             Time.timeScale = 1;	
+            LoadData();
 
             SignalManager.Instance.SubscribeToSignal("PauseGame", Pause);
             SignalManager.Instance.SubscribeToSignal("UnpauseGame", Unpause);

@@ -21,7 +21,7 @@ namespace Uno
             m_controls[InputControl.eID.BUTTON_1] = new Tilt5Button(InputControl.eID.BUTTON_1, TiltFive.Input.WandButton.BUMPER_RIGHT);
             m_controls[InputControl.eID.BUTTON_2] = new Tilt5Button(InputControl.eID.BUTTON_2, TiltFive.Input.WandButton.BUMPER_LEFT);
             m_controls[InputControl.eID.BUTTON_START] = new Tilt5Button(InputControl.eID.BUTTON_START, TiltFive.Input.WandButton.CENTER);
-            m_controls[InputControl.eID.BUTTON_LEFT_THUMB] = new Tilt5Button(InputControl.eID.BUTTON_START, TiltFive.Input.WandButton.STICK_CLICK);
+            m_controls[InputControl.eID.BUTTON_LEFT_THUMB] = new Tilt5Button(InputControl.eID.BUTTON_LEFT_THUMB, TiltFive.Input.WandButton.STICK_CLICK);
             // Analog trigger values at or above 0.2 count as pressed.
             m_controls[InputControl.eID.BUTTON_TRIGGER] = new Tilt5TriggerButton(InputControl.eID.BUTTON_TRIGGER, "Trigger", 0.2f);
             // Exposes the raw analog value alongside the thresholded button built on the same

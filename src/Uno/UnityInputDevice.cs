@@ -19,7 +19,7 @@ namespace Uno
             m_controls[InputControl.eID.BUTTON_1] = new Tilt5Button(InputControl.eID.BUTTON_1, TiltFive.Input.WandButton.BUMPER_RIGHT);
             m_controls[InputControl.eID.BUTTON_2] = new Tilt5Button(InputControl.eID.BUTTON_2, TiltFive.Input.WandButton.BUMPER_LEFT);
             m_controls[InputControl.eID.BUTTON_START] = new Tilt5Button(InputControl.eID.BUTTON_START, TiltFive.Input.WandButton.CENTER);
-            m_controls[InputControl.eID.BUTTON_LEFT_THUMB] = new Tilt5Button(InputControl.eID.BUTTON_START, TiltFive.Input.WandButton.STICK_CLICK);
+            m_controls[InputControl.eID.BUTTON_LEFT_THUMB] = new Tilt5Button(InputControl.eID.BUTTON_LEFT_THUMB, TiltFive.Input.WandButton.STICK_CLICK);
             // A higher threshold than Tilt5InputDevice's 0.2. The trigger must travel to 0.6 to
             // count as pressed.
             m_controls[InputControl.eID.BUTTON_TRIGGER] = new Tilt5TriggerButton(InputControl.eID.BUTTON_TRIGGER, "Trigger", 0.6f);

@@ -13,9 +13,11 @@ using Uno;
 
 public static class Host
 {
+    // A fresh start of the program: the engine and the global signals begin empty.
     public static void Load(Action build)
     {
         EngineLoop.Reset();
+        SignalManager.Instance.Get<System.Collections.IDictionary>("m_signals").Clear();
         SceneManager.RegisterScene("Test", build);
         SceneManager.LoadScene("Test");
     }

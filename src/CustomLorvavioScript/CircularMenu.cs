@@ -56,7 +56,9 @@ namespace CustomLorvavioScript
                 {
                     // Renderer.materials returns per-renderer instances, so later texture offset
                     // changes do not alter the shared material asset.
-                    _rotatorInstanceMaterial = menuRotatorRender.materials[(int)System.Array.IndexOf(menuRotatorRender.sharedMaterials, element)];
+                    // The index is taken before materials swaps the shared materials for instances.
+                    int index = System.Array.IndexOf(menuRotatorRender.sharedMaterials, element);
+                    _rotatorInstanceMaterial = menuRotatorRender.materials[index];
                     break;
                 }
             }
@@ -176,14 +178,14 @@ namespace CustomLorvavioScript
         {
             if (inputEvent.id == InputEvent.eID.BUTTON_TRIGGER)
             {
-                TriggerButton triggerButton = inputEvent.control.cast<TriggerButton>();
+                TriggerButton triggerButton = InputControl.cast<TriggerButton>(inputEvent.control);
                 if (triggerButton.state == Button.eState.PRESSED)
                     SelectElement();
             }
 
             if (inputEvent.id == InputEvent.eID.JOYSTICK)
             {
-                Joystick joystick = inputEvent.control.cast<Joystick>();
+                Joystick joystick = InputControl.cast<Joystick>(inputEvent.control);
                 MoveMenu(joystick.axis);
             }
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Uno;
-using CustomMathHelper;
 using DG.Tweening;
 
 namespace CustomLorvavioScript

@@ -239,14 +239,14 @@ namespace CustomLorvavioScript
 
             if (inputEvent.id == InputEvent.eID.BUTTON_TRIGGER)
             {
-                TriggerButton triggerButton = inputEvent.control.cast<TriggerButton>();
+                TriggerButton triggerButton = InputControl.cast<TriggerButton>(inputEvent.control);
                 // Holds the latest trigger state, which Update reads each frame.
                 triggerPressed = triggerButton.state == Button.eState.PRESSED;
             }
 
             if (inputEvent.id == InputEvent.eID.JOYSTICK)
             {
-                Joystick joystick = inputEvent.control.cast<Joystick>();
+                Joystick joystick = InputControl.cast<Joystick>(inputEvent.control);
                 this.joystick = joystick.axis;
             }
         }

@@ -2,7 +2,6 @@ using TiltFive.Logging;
 using UnityEngine;
 using Uno;
 using UnityEngine.SceneManagement;
-using MMC;
 
 namespace CustomLorvavioScript
 {
@@ -71,7 +70,7 @@ namespace CustomLorvavioScript
 
             if (inputEvent.id == InputEvent.eID.BUTTON_2)
             {
-                Button button = inputEvent.control.cast<Button>();
+                Button button = InputControl.cast<Button>(inputEvent.control);
                 if (button.state == Button.eState.PRESSED)
                 {
                     m_animator.SetTrigger("Exit");
@@ -88,7 +87,7 @@ namespace CustomLorvavioScript
 
             else if (inputEvent.id == InputEvent.eID.BUTTON_1)
             {
-                Button button = inputEvent.control.cast<Button>();
+                Button button = InputControl.cast<Button>(inputEvent.control);
                 if (button.state == Button.eState.PRESSED)
                 {
                     m_animator.SetTrigger("Exit");

@@ -1,4 +1,3 @@
-using CustomMathHelper;
 using UnityEngine;
 using Uno;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using CustomMathHelper;
 
 //Scrolling texture that includes two scrolling directions
 namespace CustomLorvavioScript

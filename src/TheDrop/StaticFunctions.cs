@@ -6,15 +6,16 @@ namespace TheDrop
     public class StaticFunctions : MonoBehaviour
     {
         /// <summary>
-        /// Any positive chance makes it return without playing anything. Only a chance of zero or
-        /// less plays the clip.
+        /// Plays the clip when the roll falls within the chance. A chance of zero or less always
+        /// plays it.
         /// </summary>
         public static void EventCall(string eventString, float chance, float delay)
         {
             if (chance > 0.0f)
             {
                 float getChance = Random.Range(0.0f, 1.0f);
-                return;
+                if (getChance > chance)
+                    return;
             }
 
             //play the VO

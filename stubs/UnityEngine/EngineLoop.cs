@@ -377,7 +377,6 @@ namespace UnityEngine
                     continue;
                 Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy.m_gameObject = go;
-                copy.name = c.name;
                 go.m_components.Add(copy);
                 map[c] = copy;
             }

@@ -11,7 +11,12 @@ namespace UnityEngine
         [NonSerialized] internal bool m_destroyed;
         [NonSerialized] string m_name = "";
 
-        public string name { get => m_name; set => m_name = value; }
+        // A component's name is its object's, as in the engine.
+        public string name
+        {
+            get => this is Component c && c.m_gameObject is not null ? c.m_gameObject.name : m_name;
+            set { if (this is Component c && c.m_gameObject is not null) c.m_gameObject.name = value; else m_name = value; }
+        }
 
         internal static bool Dead(Object o) => o is null || o.m_destroyed;
         public static bool operator ==(Object a, Object b) => Dead(a) || Dead(b) ? Dead(a) && Dead(b) : ReferenceEquals(a, b);
@@ -56,6 +61,7 @@ namespace UnityEngine
         }
 
         public Transform transform => m_transform;
+        public GameObject gameObject => this;
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy => m_activeSelf && (m_transform.m_parent is null || m_transform.m_parent.gameObject.activeInHierarchy);
 
@@ -269,7 +275,7 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+    public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }

@@ -211,6 +211,8 @@ namespace PrivateEye
 
         private void Update()
         {
+            MidTimer();
+
             if (m_state != eState.Inactive)
             {
                 if (m_state == eState.TutorialA)

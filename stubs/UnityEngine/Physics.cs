@@ -53,7 +53,8 @@ namespace UnityEngine
             Vector3 m = origin - worldCenter;
             float b = Vector3.Dot(m, dir), c = m.sqrMagnitude - worldRadius * worldRadius;
             distance = 0;
-            if (c <= 0) return true;
+            // A ray that starts inside a collider does not hit it, as in the engine.
+            if (c <= 0) return false;
             float disc = b * b - c;
             if (b > 0 || disc < 0) return false;
             distance = -b - MathF.Sqrt(disc);
@@ -82,6 +83,7 @@ namespace UnityEngine
             float near = 0, far = float.PositiveInfinity;
             float[] oo = { o.x, o.y, o.z }, dd = { d.x, d.y, d.z }, hh = { MathF.Abs(h.x), MathF.Abs(h.y), MathF.Abs(h.z) };
             distance = 0;
+            if (MathF.Abs(o.x) <= hh[0] && MathF.Abs(o.y) <= hh[1] && MathF.Abs(o.z) <= hh[2]) return false;
             for (int i = 0; i < 3; i++)
             {
                 if (MathF.Abs(dd[i]) < 1e-8f)

@@ -168,7 +168,7 @@ namespace SpaceFling
             {
                 // True only while the trigger is held, so letting go resets the spin lock in
                 // Update.
-                m_TriggerPressed = inputEvent.control.cast<TriggerButton>().state == Button.eState.HELD;
+                m_TriggerPressed = InputControl.cast<TriggerButton>(inputEvent.control).state == Button.eState.HELD;
             }
         }
     }

@@ -65,9 +65,7 @@ public class DropTests
         GameManifest manifest = ScriptableObject.CreateInstance<GameManifest>();
         Load(() =>
         {
-            GameObject globals = new GameObject("Globals");
-            Add<InputManager>(globals);
-            Audio(globals, "Instructions", "VO_TimesUp", "VO_GameEnd", "VO_MidLevelBanter", "TheDrop_Commentary_DropGuy");
+            Globals("Instructions", "VO_TimesUp", "VO_GameEnd", "VO_MidLevelBanter", "TheDrop_Commentary_DropGuy");
             Add<FadeManager>().blockingImage = Add<Image>();
             Add<Timer>();
             Launcher();
@@ -116,9 +114,7 @@ public class DropTests
         Launcher launcher = null;
         Load(() =>
         {
-            GameObject globals = new GameObject("Globals");
-            Add<InputManager>(globals);
-            Audio(globals, "TheDrop_Commentary_DropGuy");
+            Globals("TheDrop_Commentary_DropGuy");
             Add<GameController>().Set("m_testMode", true);
             launcher = Launcher();
             Ground();

@@ -51,9 +51,7 @@ public class EyeTests
 
     static PhotoTargetManager Game(params PhotoTargetManager.Level[] levels)
     {
-        GameObject globals = new GameObject("Globals");
-        Add<InputManager>(globals);
-        Audio(globals, "Instructions", "PE_NewTarget", "PE_SpecialTarget", "PostGame", "PrivateEye_Commentary_General");
+        Globals("Instructions", "PE_NewTarget", "PE_SpecialTarget", "PostGame", "PrivateEye_Commentary_General");
         Add<FadeManager>().blockingImage = Add<Image>();
         Add<Turntable>();
         PhotoTargetManager manager = Add<PhotoTargetManager>();

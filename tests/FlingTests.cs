@@ -36,9 +36,7 @@ public class FlingTests
         Transform ball = null;
         Load(() =>
         {
-            GameObject globals = new GameObject("Globals");
-            Add<InputManager>(globals);
-            Audio(globals, "SE_PickupPushPop");
+            Globals("SE_PickupPushPop");
             ball = Ball();
             ball.parent.rotation = Quaternion.Euler(0, 90, 0);
             ball.position = new Vector3(0, 10, 0);

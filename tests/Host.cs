@@ -49,6 +49,15 @@ public static class Host
     public static AudioManager Audio(GameObject go, params string[] clips) =>
         Add<AudioManager>(go).Set("m_clips", clips.Select(c => Clip(c)).ToList());
 
+    // The managers that a scene keeps for input and sound, on one object.
+    public static GameObject Globals(params string[] clips)
+    {
+        GameObject globals = new GameObject("Globals");
+        Add<InputManager>(globals);
+        Audio(globals, clips);
+        return globals;
+    }
+
     // Names of the clips that the AudioManager is playing now.
     public static string[] Playing() => AudioManager.Instance.GetComponentsInChildren<AudioSource>()
         .Where(s => s.isPlaying).Select(s => s.clip.name).ToArray();

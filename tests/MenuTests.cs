@@ -15,10 +15,7 @@ public class MenuTests
     // The shell every menu scene holds: managers kept across scenes, the fade and the scene changer.
     static void Shell(params string[] clips)
     {
-        GameObject globals = new GameObject("Globals");
-        Add<ServiceLocator>(globals);
-        Add<InputManager>(globals);
-        Audio(globals, clips);
+        Add<ServiceLocator>(Globals(clips));
         Add<FadeManager>().blockingImage = Add<Image>();
         Add<SceneChanger>();
     }

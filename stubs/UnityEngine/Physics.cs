@@ -32,7 +32,6 @@ namespace UnityEngine
         internal Vector3 worldCenter => transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, center);
         internal abstract Vector3 ClosestPoint(Vector3 point);
         internal abstract bool Ray(Vector3 origin, Vector3 dir, out float distance);
-        internal abstract float Reach { get; }
     }
 
     public class SphereCollider : Collider
@@ -40,7 +39,6 @@ namespace UnityEngine
         public float radius = 0.5f;
 
         float worldRadius { get { Vector3 s = transform.lossyScale; return radius * MathF.Max(MathF.Abs(s.x), MathF.Max(MathF.Abs(s.y), MathF.Abs(s.z))); } }
-        internal override float Reach => worldRadius;
 
         internal override Vector3 ClosestPoint(Vector3 point)
         {
@@ -67,7 +65,6 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
 
         Vector3 half => Vector3.Scale(transform.lossyScale, size) * 0.5f;
-        internal override float Reach => half.magnitude;
         Vector3 ToLocal(Vector3 p) => Quaternion.Inverse(transform.rotation) * (p - worldCenter);
 
         internal override Vector3 ClosestPoint(Vector3 point)

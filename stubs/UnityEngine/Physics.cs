@@ -198,9 +198,11 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
             All(layerMask).Where(c => Vector3.Distance(c.ClosestPoint(position), position) <= radius).ToArray();
 
+        static bool Inside(Collider c, Vector3 point) => Vector3.Distance(c.ClosestPoint(point), point) < 1e-4f;
+
+        // The point of either collider nearest the other's centre lies inside the other.
         static bool Overlap(Collider a, Collider b) =>
-            Vector3.Distance(a.ClosestPoint(b.worldCenter), b.ClosestPoint(a.ClosestPoint(b.worldCenter))) < 1e-4f
-            || Vector3.Distance(b.ClosestPoint(a.worldCenter), a.ClosestPoint(b.ClosestPoint(a.worldCenter))) < 1e-4f;
+            Inside(b, a.ClosestPoint(b.worldCenter)) || Inside(a, b.ClosestPoint(a.worldCenter));
 
         internal static void Step(float dt)
         {
@@ -208,13 +210,14 @@ namespace UnityEngine
                 body.Move(dt);
 
             Collider[] all = All(AllLayers);
+            Rigidbody[] bodies = Array.ConvertAll(all, c => c.attachedRigidbody);
             HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
             List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     if ((ra is null && rb is null) || ReferenceEquals(ra, rb) || !Overlap(a, b))
                         continue;
                     touching.Add((a, b));

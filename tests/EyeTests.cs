@@ -115,7 +115,7 @@ public class EyeTests
         {
             GameObject spots = new GameObject("Spots");
             game = Game(Level(2, 2, Spawner<PointSpawner>(2, 3, Suspect()).Set("m_SpawnPoints", new[] { Point(spots.transform, -3), Point(spots.transform, 3) })),
-                        Level(2, 1, Spawner<PointSpawner>(1, 2, Suspect()).Set("m_SpawnPoints", new[] { Point(spots.transform, 0) })));
+                        Level(10, 1, Spawner<PointSpawner>(1, 2, Suspect()).Set("m_SpawnPoints", new[] { Point(spots.transform, 0) })));
         });
         var timerUp = new List<int>();
         Step();
@@ -152,6 +152,13 @@ public class EyeTests
         Assert.Single(Playing(), "PrivateEye_Commentary_General");
         Step(90);
         Assert.DoesNotContain("PrivateEye_Commentary_General", Playing());
+
+        // The last photo ends the levels before the time runs out: the round is ended once.
+        var over = Listen("GameOver");
+        var exit = Listen("ExitGame");
+        SignalManager.Instance.EmitSignal("AddToScore", 100);
+        Step(170, 0.1f);
+        Assert.Equal((1, 1), (over.Count, exit.Count));
     }
 
     [Fact]

@@ -24,6 +24,7 @@ namespace Uno
             SignalManager.Instance.SubscribeToSignal("StopCounter", StopCounter);
             SignalManager.Instance.SubscribeToSignal("EndCounter", EndCounter);
             SignalManager.Instance.SubscribeToSignal("kTimerAnim", OnInstructionsDone);
+            SignalManager.Instance.SubscribeToSignal("GameOver", OnGameOver);
         }
 
         private void OnDestroy()
@@ -33,6 +34,7 @@ namespace Uno
             SignalManager.Instance.UnsubscribeToSignal("StopCounter", StopCounter);
             SignalManager.Instance.UnsubscribeToSignal("EndCounter", EndCounter);
             SignalManager.Instance.UnsubscribeToSignal("kTimerAnim", OnInstructionsDone);
+            SignalManager.Instance.UnsubscribeToSignal("GameOver", OnGameOver);
         }
 
         private void Update()
@@ -73,6 +75,13 @@ namespace Uno
                 SignalManager.Instance.EmitSignal("TimerUp");
                 SignalManager.Instance.EmitSignal("GameOver");
             }
+        }
+
+        // The round was ended, here or elsewhere: the count stops, so it is not ended twice
+        private void OnGameOver()
+        {
+            m_running = false;
+            m_ended = true;
         }
 
         // The instructions are done: play starts

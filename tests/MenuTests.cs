@@ -222,20 +222,17 @@ public class MenuTests
     {
         PauseGame pause = null;
         bool menu = false;
-        void Scene(bool withApp)
+        Load(() =>
         {
-            Load(() =>
-            {
-                Shell();
-                if (withApp) Add<AppManager>();
-                pause = Add<PauseGame>();
-                pause.panel = new GameObject("Panel");
-                pause.m_animator = Add<Animator>();
-            });
-            SceneManager.RegisterScene("MainMenu", () => menu = true);
-            Step();
-            pause.panel.SetActive(false);
-        }
+            Shell();
+            Add<AppManager>();
+            pause = Add<PauseGame>();
+            pause.panel = new GameObject("Panel");
+            pause.m_animator = Add<Animator>();
+        });
+        SceneManager.RegisterScene("MainMenu", () => { menu = true; Add<AppManager>(); });
+        Step();
+        pause.panel.SetActive(false);
         void Press(Wand button)
         {
             Wand(button, true);
@@ -243,7 +240,6 @@ public class MenuTests
             Wand(button, false);
         }
 
-        Scene(true);
         Press(Wand.BUMPER_LEFT);
         SignalManager.Instance.EmitSignal("FadeOut");
         Step(10);
@@ -256,13 +252,14 @@ public class MenuTests
         Press(Wand.BUMPER_RIGHT);
         Assert.Equal((false, 1f, "Exit"), (pause.panel.activeSelf, Time.timeScale, pause.m_animator.firedTriggers.Single()));
 
-        // Without an AppManager the pause leaves time running, so the fade out can finish.
-        Scene(false);
+        // Leaving while paused: the fade runs on unscaled time, and the main menu's AppManager
+        // sets the time scale back.
         Press(Wand.CENTER);
         Press(Wand.BUMPER_LEFT);
-        Assert.Equal("Exit", pause.m_animator.firedTriggers.Single());
+        Assert.Equal(0f, Time.timeScale);
         Step(10);
         Assert.True(menu);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]

@@ -32,7 +32,7 @@ namespace CustomLorvavioScript
 
         public void FadeOut()
         {
-            blockingImage.DOColor(fadedOutColor, fadeTimer);
+            blockingImage.DOColor(fadedOutColor, fadeTimer).SetUpdate(true);
             // The completion signal is timed to match the tween length rather than the tween's own
             // callback.
             StartCoroutine(SendMessage(fadeTimer, "FadeOutComplete"));
@@ -41,7 +41,7 @@ namespace CustomLorvavioScript
 
         public void FadeIn()
         {
-            blockingImage.DOColor(fadedInColor, fadeTimer);
+            blockingImage.DOColor(fadedInColor, fadeTimer).SetUpdate(true);
             StartCoroutine(SendMessage(fadeTimer, "FadeInComplete"));
         }
 
@@ -52,7 +52,7 @@ namespace CustomLorvavioScript
 
         IEnumerator SendMessage(float timeWaiting, string signalName)
         {
-            yield return new WaitForSeconds(timeWaiting);
+            yield return new WaitForSecondsRealtime(timeWaiting);
             SignalManager.Instance.EmitSignal(signalName);
         }
     }

@@ -1,5 +1,5 @@
-// Stand-in for the DOTween library (DG.Tweening): tweens that interpolate on scaled time, stepped by
-// EngineLoop.Step, with OnComplete, SetEase, SetDelay and SetLoops. A tween whose target is destroyed
+// Stand-in for the DOTween library (DG.Tweening): tweens that interpolate on scaled time (or unscaled,
+// with SetUpdate(true)), stepped by EngineLoop.Step, with OnComplete, SetEase, SetDelay and SetLoops. A tween whose target is destroyed
 // stops. Punches and shakes oscillate and end where they began.
 using System;
 using System.Collections.Generic;
@@ -25,7 +25,7 @@ namespace DG.Tweening
         LoopType m_loopType;
         Ease m_ease = Ease.OutQuad;
         TweenCallback m_onComplete;
-        bool m_begun;
+        bool m_begun, m_unscaled;
 
         internal Tween(Object target, float duration, Action begin, Action<float> apply)
         {
@@ -39,11 +39,14 @@ namespace DG.Tweening
         public Tween OnComplete(TweenCallback action) { m_onComplete = action; return this; }
         public Tween SetEase(Ease ease) { m_ease = ease; return this; }
         public Tween SetDelay(float delay) { m_delay = delay; return this; }
+        public Tween SetUpdate(bool isIndependentUpdate) { m_unscaled = isIndependentUpdate; return this; }
         public Tween SetLoops(int loops, LoopType loopType = LoopType.Restart) { m_loops = loops; m_loopType = loopType; return this; }
 
         // Returns false once the tween has ended.
-        internal bool Step(float dt)
+        internal bool Step(float dt, float unscaledDt)
         {
+            if (m_unscaled)
+                dt = unscaledDt;
             if (!m_target)
                 return false;
             m_delay -= dt;
@@ -87,10 +90,10 @@ namespace DG.Tweening
     {
         internal static readonly List<Tween> s_tweens = new List<Tween>();
 
-        internal static void Step(float dt)
+        internal static void Step(float dt, float unscaledDt)
         {
             foreach (Tween tween in s_tweens.ToArray())
-                if (!tween.Step(dt)) s_tweens.Remove(tween);
+                if (!tween.Step(dt, unscaledDt)) s_tweens.Remove(tween);
         }
 
         internal static void Clear() => s_tweens.Clear();

@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        class Routine { public MonoBehaviour owner; public IEnumerator it; public double until; public int frame; public bool done; }
+        class Routine { public MonoBehaviour owner; public IEnumerator it; public double until; public bool realtime; public int frame; public bool done; }
         class Timer { public Object target; public MonoBehaviour owner; public string method; public double at; }
 
         static readonly List<GameObject> s_objects = new List<GameObject>();
@@ -55,7 +55,7 @@ namespace UnityEngine
                 CallAll("Update");
                 StepRoutines();
                 StepTimers();
-                DG.Tweening.DOTween.Step(Time.deltaTime);
+                DG.Tweening.DOTween.Step(Time.deltaTime, seconds);
                 CallAll("LateUpdate");
 
                 foreach (Object o in s_pendingDestroys.ToArray())
@@ -217,7 +217,9 @@ namespace UnityEngine
         {
             if (!r.it.MoveNext()) { r.done = true; return; }
             r.frame = Time.frameCount;
-            r.until = r.it.Current is WaitForSeconds w ? Time.s_time + w.m_seconds - 1e-6 : 0;
+            r.realtime = r.it.Current is WaitForSecondsRealtime;
+            r.until = r.it.Current is WaitForSeconds w ? Time.s_time + w.m_seconds - 1e-6
+                : r.it.Current is WaitForSecondsRealtime real ? Time.realtimeSinceStartup + real.m_seconds - 1e-6 : 0;
         }
 
         static void StepRoutines()
@@ -226,7 +228,7 @@ namespace UnityEngine
             {
                 if (r.done || Object.Dead(r.owner) || !r.owner.gameObject.activeInHierarchy)
                     r.done = true;
-                else if (r.frame < Time.frameCount && Time.s_time >= r.until)
+                else if (r.frame < Time.frameCount && (r.realtime ? Time.realtimeSinceStartup : Time.s_time) >= r.until)
                     Advance(r);
             }
             s_routines.RemoveAll(r => r.done);

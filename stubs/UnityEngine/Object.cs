@@ -190,6 +190,13 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_seconds = seconds; }
     }
 
+    // Waits on unscaled time, so a time scale of 0 does not hold it.
+    public sealed class WaitForSecondsRealtime : YieldInstruction
+    {
+        internal readonly float m_seconds;
+        public WaitForSecondsRealtime(float seconds) { m_seconds = seconds; }
+    }
+
     public enum Space { World, Self }
 
     // Parent and children, with the local pose kept and the world pose worked out from the parents.

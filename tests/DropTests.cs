@@ -187,7 +187,7 @@ public class DropTests
         Load(() => { Audio(new GameObject("Audio"), "VO_TargetHit", "AU_Clap", "AU_Cheer", "VO_MissedTarget"); target = Target(true); });
         Spawned.All.Clear();
         Step();
-        Assert.Equal(new[] { "100", "50", "10", null }, new[] { 0.5f, 1.5f, 2.5f, 4f }.Select(x => Drop(x)));
+        Assert.Equal(new[] { "100", "50", "10", null }, new[] { 0.5f, 1.2f, 2.5f, 4f }.Select(x => Drop(x)));
         Assert.True(target.GetComponentInChildren<ParticleSystem>().isPlaying);
         Assert.Equal(1f, target.GetComponent<TargetBounce>().Get<List<Transform>>("m_Blocks")[0].localPosition.x, 3);
         Assert.Equal(Vector3.one * 3, Spawned.All.First(s => s.name == "Marker(Clone)").transform.localScale);

@@ -235,7 +235,10 @@ namespace UnityEngine
                 }
                 else
                 {
-                    ContactPoint[] contact = { new ContactPoint { point = b.ClosestPoint(a.worldCenter) } };
+                    // The point lies on the collider without a rigidbody (the first when both have one),
+                    // nearest the other's centre: a ball lands on a flat target straight below it.
+                    Collider on = b.attachedRigidbody is null ? b : a, other = on == a ? b : a;
+                    ContactPoint[] contact = { new ContactPoint { point = on.ClosestPoint(other.worldCenter) } };
                     Send(a, "OnCollisionEnter", new Collision { collider = b, contacts = contact });
                     Send(b, "OnCollisionEnter", new Collision { collider = a, contacts = contact });
                 }

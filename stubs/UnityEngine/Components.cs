@@ -93,7 +93,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name) => firedTriggers.Add(name);
         public void SetBool(string name, bool value) => m_bools[name] = value;
-        public bool GetBool(string name) => m_bools.TryGetValue(name, out bool v) && v;
         public void Play(string stateName) => m_state = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(m_state);
     }

@@ -1,6 +1,6 @@
 // Stand-in for the engine's runtime services (UnityEngine): Time, keyboard Input, Debug, Application,
 // PlayerPrefs (in memory), Resources (files under Resources/ beside the build), JsonUtility and
-// ScriptableObject. Input.SetKey, SetAxis and SetButton are the stand-in's setters for the keyboard.
+// ScriptableObject. Input.SetKey and SetButton are the stand-in's setters for the keyboard.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,19 +41,17 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<string> s_pending = new HashSet<string>(), s_now = new HashSet<string>(), s_before = new HashSet<string>();
-        static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 
         public static void SetKey(KeyCode key, bool down) => SetButton("key:" + key, down);
         public static void SetButton(string buttonName, bool down) { if (down) s_pending.Add(buttonName); else s_pending.Remove(buttonName); }
-        public static void SetAxis(string axisName, float value) => s_axes[axisName] = value;
 
         public static bool GetKey(KeyCode key) => GetButton("key:" + key);
         public static bool GetKeyDown(KeyCode key) => GetButtonDown("key:" + key);
-        public static bool GetKeyUp(KeyCode key) => GetButtonUp("key:" + key);
         public static bool GetButton(string buttonName) => s_now.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => s_now.Contains(buttonName) && !s_before.Contains(buttonName);
         public static bool GetButtonUp(string buttonName) => !s_now.Contains(buttonName) && s_before.Contains(buttonName);
-        public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out float v) ? v : 0f;
+        // No keyboard axis is set here (the wand gives the stick and the trigger), so every axis reads 0.
+        public static float GetAxis(string axisName) => 0f;
 
         internal static void NextFrame()
         {
@@ -63,7 +61,7 @@ namespace UnityEngine
             s_now.UnionWith(s_pending);
         }
 
-        internal static void Reset() { s_pending.Clear(); s_now.Clear(); s_before.Clear(); s_axes.Clear(); }
+        internal static void Reset() { s_pending.Clear(); s_now.Clear(); s_before.Clear(); }
     }
 
     public static class Debug

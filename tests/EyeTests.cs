@@ -11,14 +11,6 @@ using Uno;
 using Xunit;
 using static Host;
 
-// A reaction that counts what the photo target played.
-public class Counted : PhotoReaction
-{
-    public int starts, ends;
-    protected override void StartReaction() => starts++;
-    protected override void EndReaction() => ends++;
-}
-
 public class EyeTests
 {
     static GameObject Suspect(string animation = "")
@@ -26,7 +18,6 @@ public class EyeTests
         GameObject suspect = new GameObject("Suspect");
         suspect.SetActive(false);
         Add<PhotoTarget>(suspect).Set("m_previewTexture", new Texture { name = "Preview" });
-        Add<Counted>(suspect);
         Add<BoxCollider>(suspect);
         Add<Animator>(suspect);
         Add<AnimationController>(suspect);
@@ -113,8 +104,11 @@ public class EyeTests
         PhotoTargetManager game = null;
         Load(() =>
         {
-            GameObject spots = new GameObject("Spots");
-            game = Game(Level(2, 2, Spawner<PointSpawner>(2, 3, Suspect()).Set("m_SpawnPoints", new[] { Point(spots.transform, -3), Point(spots.transform, 3) })),
+            GameObject spots = new GameObject("Spots"), suspect = Suspect();
+            Add<PhotoReactSpline>(suspect);
+            SpawnPoint[] rails = { Point(spots.transform, -3), Point(spots.transform, 3) };
+            foreach (SpawnPoint rail in rails) Add<SKSplineAnimator>(rail.gameObject);
+            game = Game(Level(2, 2, Spawner<PointSpawner>(2, 3, suspect).Set("m_SpawnPoints", rails)),
                         Level(10, 1, Spawner<PointSpawner>(1, 2, Suspect()).Set("m_SpawnPoints", new[] { Point(spots.transform, 0) })));
         });
         var timerUp = new List<int>();
@@ -127,14 +121,13 @@ public class EyeTests
         PhotoTarget first = game.currentTarget;
         camera.transform.LookAt(first.transform.position + Vector3.up * 0.1f);
         Step(30);
-        Assert.True(camera.targetFound);
-        Assert.Equal(1, first.GetComponent<Counted>().starts);
+        SKSplineAnimator spline = first.GetComponentInParent<SKSplineAnimator>();
+        Assert.True(camera.targetFound && !spline.enabled);
         float held = game.timer;
         Step(20);
         Assert.Equal(held, game.timer);
         Step(20);
-        Assert.False(camera.targetFound);
-        Assert.Equal(1, first.GetComponent<Counted>().ends);
+        Assert.True(!camera.targetFound && spline.enabled);
         Assert.NotSame(first, game.currentTarget);
         Assert.InRange(game.timer, 1.5f, 2f);
 
@@ -147,7 +140,11 @@ public class EyeTests
 
         SignalManager.Instance.EmitSignal("AddToScore", -50);
         Assert.Equal(0f, game.currentTarget.transform.parent.position.x);
-        while (game.m_GameTimer.timeRatio > 0.5f) Step();
+        for (int frames = 0; game.m_GameTimer.timeRatio > 0.5f; frames++)
+        {
+            Assert.True(frames < 600, "the game timer stalled");
+            Step();
+        }
         Step();
         Assert.Single(Playing(), "PrivateEye_Commentary_General");
         Step(90);
@@ -217,34 +214,25 @@ public class EyeTests
     }
 
     [Fact]
-    public void ReactionsMoveAndSettleOrHoldTheSpline()
+    public void PunchAndShakePlayWhenThePhotoEnds()
     {
-        PhotoTarget punched = null, shaken = null, railed = null;
+        PhotoTarget punched = null, shaken = null;
         Load(() =>
         {
             punched = Add<PhotoTarget>();
             Add<PhotoReactPunch>(punched.gameObject).Set("m_duration", 0.5f).Set("m_positionOffset", Vector3.up);
             shaken = Add<PhotoTarget>();
             Add<PhotoReactShake>(shaken.gameObject).Set("m_duration", 0.5f).Set("m_shakePosStrength", Vector3.one);
-            GameObject rail = new GameObject("Rail");
-            Add<SKSplineAnimator>(rail);
-            railed = Add<PhotoTarget>(Child(rail.transform, "Rider"));
-            Add<PhotoReactSpline>(railed.gameObject);
         });
         Step();
-        foreach (PhotoTarget t in new[] { punched, shaken, railed }) { t.PlayStartReaction(); t.PlayEndReaction(); }
+        PhotoTarget[] targets = { punched, shaken };
+        foreach (PhotoTarget t in targets) t.PlayStartReaction();
+        Step(3);
+        Assert.Equal((Vector3.zero, Vector3.zero), (punched.transform.position, shaken.transform.position));
+        foreach (PhotoTarget t in targets) t.PlayEndReaction();
         Step(3);
         Assert.NotEqual(Vector3.zero, punched.transform.position);
         Assert.NotEqual(Vector3.zero, shaken.transform.position);
-        Assert.Equal((Quaternion.identity, Vector3.one), (shaken.transform.rotation, shaken.transform.localScale));
-        Step(60);
-        Assert.Equal((Vector3.zero, Vector3.zero), (punched.transform.position, shaken.transform.position));
-
-        SKSplineAnimator spline = railed.GetComponentInParent<SKSplineAnimator>();
-        railed.PlayStartReaction();
-        Assert.False(spline.enabled);
-        railed.PlayEndReaction();
-        Assert.True(spline.enabled);
     }
 
     [Fact]

@@ -13,11 +13,12 @@ using Uno;
 
 public static class Host
 {
-    // A fresh start of the program: the engine and the global signals begin empty.
+    // A fresh start of the program: the engine, the global signals and the fishing signals begin empty.
     public static void Load(Action build)
     {
         EngineLoop.Reset();
         SignalManager.Instance.Get<System.Collections.IDictionary>("m_signals").Clear();
+        FishSignal.Instance.Get<System.Collections.IDictionary>("m_signals").Clear();
         SceneManager.RegisterScene("Test", build);
         SceneManager.LoadScene("Test");
     }

@@ -47,13 +47,16 @@ public class UnoTests
         var pauses = Listen("PauseGame");
 
         var trigger = new System.Collections.Generic.List<Button.eState>();
-        foreach (float pull in new[] { 0.5f, 0.5f, 0.1f, 0.1f })
+        foreach (float pull in new[] { 0.5f, 0.5f, 0.1f, 0.1f, 0.19f, 0.2f })
         {
             TiltFive.Input.SetTrigger(pull);
             Step();
             trigger.Add(State(events, InputEvent.eID.BUTTON_TRIGGER));
         }
-        Assert.Equal(new[] { Button.eState.PRESSED, Button.eState.HELD, Button.eState.RELEASED, Button.eState.INACTIVE }, trigger);
+        Assert.Equal(new[] { Button.eState.PRESSED, Button.eState.HELD, Button.eState.RELEASED, Button.eState.INACTIVE, Button.eState.INACTIVE, Button.eState.PRESSED }, trigger);
+        InputControl pulled = Last(events, InputEvent.eID.BUTTON_TRIGGER).control;
+        Assert.Same(pulled, InputControl.cast<Button>(pulled));
+        Assert.Throws<NotImplementedException>(() => InputControl.cast<Joystick>(pulled));
 
         Wand(Wand.BUMPER_RIGHT, true);
         Step();
@@ -331,25 +334,5 @@ public class UnoTests
         table.enabled = false;
         Step(10, 0.1f);
         Assert.Equal(90f, table.transform.eulerAngles.y, 1);
-    }
-
-    class Probe : TriggerButton
-    {
-        public Probe() : base(eID.BUTTON_TRIGGER, 0.2f) { }
-        public void Feed(float axis) => EvaluateState(axis);
-    }
-
-    [Fact]
-    public void TriggerThresholdAndControlCasts()
-    {
-        Probe probe = new Probe();
-        probe.Feed(0.2f);
-        Assert.Equal(Button.eState.PRESSED, probe.state);
-        probe.Feed(0.19f);
-        probe.Feed(0.2f);
-        Assert.Equal(Button.eState.PRESSED, probe.state);
-
-        Assert.Same(probe, InputControl.cast<Button>(probe));
-        Assert.Throws<NotImplementedException>(() => InputControl.cast<Joystick>(probe));
     }
 }

@@ -1,6 +1,6 @@
-// Stand-in for the DOTween library (DG.Tweening): tweens that interpolate on scaled time (or unscaled,
-// with SetUpdate(true)), stepped by EngineLoop.Step, with OnComplete, SetEase, SetDelay and SetLoops. A tween whose target is destroyed
-// stops. Punches and shakes oscillate and end where they began.
+// Stand-in for the DOTween library (DG.Tweening): tweens that interpolate on scaled time (unscaled after
+// SetUpdate(true)), stepped by EngineLoop.Step, with OnComplete, SetEase, SetDelay and SetLoops. A tween
+// whose target is destroyed stops. Punches and shakes oscillate and end where they began.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

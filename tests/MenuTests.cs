@@ -116,6 +116,18 @@ public class MenuTests
         Assert.True(Application.quitRequested);
     }
 
+    [Fact]
+    public void WheelCyclesAnEvenNumberOfGamesInOrder()
+    {
+        CircularMenu menu = null;
+        string[] games = Games.Take(4).ToArray();
+        Load(() => { Shell(games); menu = Wheel(games); });
+        Step();
+        string Turn(float x) { Tilt(x); return Hovered(menu); }
+        Assert.Equal(new[] { "Eye", "Fling", "Quit", "Drop", "Eye" }, Enumerable.Range(0, 5).Select(_ => Turn(-0.8f)));
+        Assert.Equal(new[] { "Drop", "Quit", "Fling", "Eye", "Drop", "Quit" }, Enumerable.Range(0, 6).Select(_ => Turn(0.8f)));
+    }
+
     static MainMenuManager Carousel(bool[] enabled, out SelectableElement[] items)
     {
         MainMenuManager menu = Add<MainMenuManager>();

@@ -132,8 +132,9 @@ namespace CustomLorvavioScript
             int valuePosInMenu = _currectSelected;
 
             // Every game is written into a wheel slot, both as its sprite and as its index,
-            // because hover and select read the index back from the icon.
-            for (int i = 0; i < selectables.Length; i++)
+            // because hover and select read the index back from the icon. The slots run
+            // nextOffset to each side, so an even count shows one game at both ends.
+            for (int i = 0; i <= 2 * nextOffset; i++)
             {
                 //The position of the object inside the wheel
                 wheelPosInList = lastElementPosition + i;
@@ -204,7 +205,8 @@ namespace CustomLorvavioScript
                 float side = Mathf.Sign(moveVector.x);
 
                 //Rotate the textures acording
-                int valuePosInMenu = wheelIcons[_currectSelected].value + (int)side * (int)nextOffset;
+                // The incoming slot sits nextOffset past the new selection, one past the old one.
+                int valuePosInMenu = wheelIcons[_currectSelected].value - (int)side * ((int)nextOffset + 1);
 
 
                 _currectSelected -= (int)side;

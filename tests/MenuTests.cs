@@ -172,6 +172,7 @@ public class MenuTests
         Step(9, 0.1f);
         Assert.Equal(180f, menu.itemToRotate.localEulerAngles.y, 1);
         Assert.Equal((Vector3.zero, Vector3.one, Vector3.zero), (menu.playText.localScale, items[2].gameName.localScale, items[1].gameName.localScale));
+        Assert.Equal(("Selected", "Idle"), (menu.animators[2].firedTriggers.Last(), menu.animators[1].firedTriggers.Last()));
 
         Input.SetKey(KeyCode.Return, true);
         Step(10, 0.1f);

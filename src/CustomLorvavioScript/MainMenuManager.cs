@@ -108,7 +108,7 @@ namespace CustomLorvavioScript
                 currentItem += rotations.Length;
 
             animators[currentItem].GetComponent<SelectableElement>().DeSelectedItem(timeAnimationMovement);
-            animators[currentItem].SetTrigger(idleAnimName);
+            animators[currentItem].SetTrigger(selectedAnimName);
 
             tempVector.y = rotations[currentItem];
             itemToRotate.DOLocalRotate(tempVector, timeAnimationMovement, rotateMode);

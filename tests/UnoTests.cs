@@ -225,6 +225,19 @@ public class UnoTests
         TiltFive.Input.SetTrigger(1);
         Step();
         Assert.Contains("Exit", animator.firedTriggers);
+
+        // A screen with no inset, hidden by a fade before its first frame, still pages and exits.
+        Load(() =>
+        {
+            Globals();
+            instructions = Add<Instructions>(Add<Animator>().gameObject);
+        });
+        SignalManager.Instance.EmitSignal("kHideInstructions");
+        animator = instructions.GetComponent<Animator>();
+        animator.Play("DirectionsIdle");
+        Wand(Wand.BUMPER_RIGHT, true);
+        Step();
+        Assert.Equal(new[] { "Exit", "DirectionsON", "DirectionsToControls" }, animator.firedTriggers);
     }
 
     [Fact]

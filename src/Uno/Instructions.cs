@@ -25,7 +25,7 @@ namespace Uno
         [SerializeField]
         private GameObject insetPrefab = null;
         /// <summary>
-        /// Null if no insetPrefab is assigned. TogglePage then dereferences it.
+        /// Null if no insetPrefab is assigned. TogglePage then skips it.
         /// </summary>
         InstructionsInset insInset;
 
@@ -43,6 +43,9 @@ namespace Uno
         // Awake is called when the script instance is being loaded
         private void Awake()
         {
+            // Initialize the animator, so signals that come before Start can use it
+            m_animator = GetComponent<Animator>();
+
             // Subscribe to signals
             SignalManager.Instance.SubscribeToSignal<InputEvent>("InputEvent", OnInput);
             // Subscribed in Awake rather than Start, so signals emitted before the first frame are
@@ -53,9 +56,6 @@ namespace Uno
         // Start is called before the first frame update
         private void Start()
         {
-            // Initialize the animator
-            m_animator = GetComponent<Animator>();
-
             if (insetPrefab != null)
             {
                 // Parented to the anchor, then given the prefab's own local scale and offset but
@@ -146,12 +146,12 @@ namespace Uno
             if (m_animator.GetCurrentAnimatorStateInfo(0).IsName("DirectionsIdle"))
             {
                 m_animator.SetTrigger("DirectionsToControls");
-                insInset.TogglePage(dir);
+                insInset?.TogglePage(dir);
             }
             else if (m_animator.GetCurrentAnimatorStateInfo(0).IsName("ControlsIdle"))
             {
                 m_animator.SetTrigger("ControlsToDirections");
-                insInset.TogglePage(dir);
+                insInset?.TogglePage(dir);
             }
         }
 

@@ -148,8 +148,27 @@ public class DropTests
         Assert.Single(Spawned.All);
         SignalManager.Instance.EmitSignal("UnpauseGame");
         Step();
-        Pull();
+        // Away from the origin and turned to +x, the launch keeps its speed and follows the launcher.
+        launcher.m_Wand.position = new Vector3(3, 0, 0);
+        launcher.m_Wand.rotation = Quaternion.Euler(0, 90, 0);
+        TiltFive.Input.SetTrigger(1);
+        Step();
         Assert.Equal(2, Spawned.All.Count);
+        guy = Spawned.All[1].GetComponent<Rigidbody>();
+        Assert.Equal(Mathf.Sqrt(2 * 9.81f), guy.velocity.magnitude, 2);
+        Assert.Equal(0f, guy.velocity.z, 2);
+        Assert.Equal(guy.velocity.y, guy.velocity.x, 2);
+
+        // Without the wand one reticle stands m_LaunchDistance ahead of the launcher.
+        Load(() =>
+        {
+            Globals();
+            launcher = Launcher().Set("WandEnabled", false).Set("m_Reticle", Prefab("Reticle"));
+            launcher.transform.position = new Vector3(3, 0, 0);
+            launcher.transform.rotation = Quaternion.Euler(0, 90, 0);
+        });
+        Step(3);
+        Assert.Equal(new Vector3(5, 0, 0), launcher.GetComponentsInChildren<Spawned>().Single().transform.position);
     }
 
     static Target Target(bool rings, Transform parent = null)

@@ -165,13 +165,13 @@ namespace TheDrop
 
             // calcualtes the force needed to hit target
             Vector3 height = m_LaunchPos.position;
-            Vector3 distance = transform.forward * m_LaunchDistance;
+            Vector3 distance = transform.position + transform.forward * m_LaunchDistance;
             // Uses the range formula v = sqrt(d * g / sin(2θ)). With d = 2, g = 9.81 and θ = 45°,
             // v is about 4.43. The angle must not be 0° or 90°, or the division blows up.
             float fireForce = Mathf.Sqrt(Vector3.Distance(height, distance) * -Physics.gravity.y / Mathf.Sin(Mathf.Deg2Rad * m_LaunchAngle * 2));
 
             // calcualted the angle in relation to the rotation of the gameobject
-            Quaternion rotation = Quaternion.Euler(0, 0, 0);
+            Quaternion rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0);
             rotation *= Quaternion.Euler(-m_LaunchAngle, 0, 0);
 
 
@@ -188,10 +188,10 @@ namespace TheDrop
 
         protected void PlaceReticle()
         {
-            Vector3 distance = transform.forward * m_LaunchDistance;
-            // Creates a new reticle every time it is called, and that happens every frame from
-            // LateUpdate.
-            Instantiate(m_Reticle, distance, transform.rotation, this.transform);
+            Vector3 distance = transform.position + transform.forward * m_LaunchDistance;
+            // Creates the reticle once; as the launcher's child it then follows the launcher.
+            if (m_ReticleInstance == null)
+                m_ReticleInstance = Instantiate(m_Reticle, distance, transform.rotation, this.transform);
 
         }
 
@@ -263,6 +263,7 @@ namespace TheDrop
         protected AudioSource m_Audio;
         protected GameController m_Controller;
         protected float m_LaunchTimer;
+        protected GameObject m_ReticleInstance;
         protected bool m_TriggerPressed;
 
         [SerializeField]

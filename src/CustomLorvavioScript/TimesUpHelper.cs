@@ -14,15 +14,12 @@ namespace CustomLorvavioScript
         public GameObject timeGO;
         public GameObject upGO;
 
-        void Start()
+        void Awake()
         {
             // Both objects stay hidden until the signal arrives.
             timeGO.SetActive(false);
             upGO.SetActive(false);
-        }
 
-        void Awake()
-        {
             // Subscribed in Awake so a signal sent during another object's Start is still
             // received.
             SignalManager.Instance.SubscribeToSignal("TimerUp", StartTimesUp);

@@ -43,6 +43,11 @@ namespace SpaceFling
             m_TetherVFX = GetComponentInChildren<LineRenderer>();
         }
 
+        void OnDestroy()
+        {
+            Uno.SignalManager.Instance.UnsubscribeToSignal<InputEvent>("InputEvent", OnInputEvent);
+        }
+
         // Update is called once per frame
         void Update()
         {

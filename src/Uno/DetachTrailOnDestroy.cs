@@ -7,11 +7,11 @@ namespace Uno
     class DetachTrailOnDestroy : MonoBehaviour
     {
         /// <summary>
-        /// Filled in Start; OnDestroy reads it to find the trails to release.
+        /// Filled in Awake; OnDestroy reads it to find the trails to release.
         /// </summary>
         TrailRenderer[] m_renderers;
 
-        void Start()
+        void Awake()
         {
             // Find trails
             m_renderers = GetComponentsInChildren<TrailRenderer>();

@@ -46,6 +46,12 @@ namespace Uno
             SignalManager.Instance.SubscribeToSignal("UnpauseGame", Unpause);
         }
 
+        private void OnDestroy()
+        {
+            SignalManager.Instance.UnsubscribeToSignal("PauseGame", Pause);
+            SignalManager.Instance.UnsubscribeToSignal("UnpauseGame", Unpause);
+        }
+
         // Handles debug keys when debug mode is on
         public void Update()
         {

@@ -37,7 +37,7 @@ namespace TheDrop
             if (m_FaceCamera)
             {
                 m_HelpPrefab.transform.parent = null;
-                m_HelpPrefab.transform.rotation = new Quaternion(0, 0, 0, 1);
+                m_HelpPrefab.transform.rotation = Quaternion.identity;
             }
         }
         public void RemoveText()

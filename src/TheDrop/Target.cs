@@ -184,7 +184,7 @@ namespace TheDrop
 
         protected void PointsText(int points)
         {
-            PointsText obj = Instantiate(m_PointsTextPrefab, this.transform.position, Quaternion.Euler(0, 0, 0));
+            PointsText obj = Instantiate(m_PointsTextPrefab, this.transform.position, Quaternion.identity);
             obj.Points = points;
         }
 

@@ -131,7 +131,7 @@ namespace Uno
 
             // Polled directly from the SDK on every input event, outside the generic ids. With no
             // input events it is never checked.
-            if (TiltFive.Input.GetButtonDown(TiltFive.Input.WandButton.STICK_CLICK, (TiltFive.ControllerIndex)0))
+            if (TiltFive.Input.GetButtonDown(TiltFive.Input.WandButton.STICK_CLICK, TiltFive.ControllerIndex.Primary))
             {
                 // End instructions
                 m_animator.SetTrigger("Exit");

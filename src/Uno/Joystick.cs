@@ -55,7 +55,7 @@ namespace Uno
         public override void Update()
         {
             // Update joystick from the wand's stick tilt
-            axis = TiltFive.Input.GetStickTilt((TiltFive.ControllerIndex)0);
+            axis = TiltFive.Input.GetStickTilt(TiltFive.ControllerIndex.Primary);
         }
     }
 

@@ -50,7 +50,7 @@ namespace Uno
         public override void Update()
         {
             // evaluates trigger axis 
-            axis = Mathf.Abs(TiltFive.Input.GetTrigger((TiltFive.ControllerIndex)0));
+            axis = Mathf.Abs(TiltFive.Input.GetTrigger(TiltFive.ControllerIndex.Primary));
         }
     }
 

@@ -109,7 +109,7 @@ namespace Uno
         public override void Update()
         {
             // evaluates trigger axis as children
-            float axis = Mathf.Abs(TiltFive.Input.GetTrigger((TiltFive.ControllerIndex)0));
+            float axis = Mathf.Abs(TiltFive.Input.GetTrigger(TiltFive.ControllerIndex.Primary));
 
             // Determine state based on axis
             EvaluateState(axis);

@@ -17,11 +17,11 @@ namespace Uno
         {
             // Order matters: the down edge is checked before the held state, so the first frame
             // reads PRESSED rather than HELD.
-            if (TiltFive.Input.GetButtonDown(m_buttonID, (TiltFive.ControllerIndex)0))
+            if (TiltFive.Input.GetButtonDown(m_buttonID, TiltFive.ControllerIndex.Primary))
                 state = eState.PRESSED;
-            else if (TiltFive.Input.GetButton(m_buttonID, (TiltFive.ControllerIndex)0))
+            else if (TiltFive.Input.GetButton(m_buttonID, TiltFive.ControllerIndex.Primary))
                 state = eState.HELD;
-            else if (TiltFive.Input.GetButtonUp(m_buttonID, (TiltFive.ControllerIndex)0))
+            else if (TiltFive.Input.GetButtonUp(m_buttonID, TiltFive.ControllerIndex.Primary))
                 state = eState.RELEASED;
             else
                 state = eState.INACTIVE;

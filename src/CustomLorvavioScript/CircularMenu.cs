@@ -70,7 +70,7 @@ namespace CustomLorvavioScript
         {
             // Icons are laid out clockwise around wheelTransform at distance radio, one per
             // segment angle.
-            wheelIcons = new WheelIcon[(int)maxSegments];
+            wheelIcons = new WheelIcon[maxSegments];
             for (int i = 0; i < maxSegments; i++)
             {
                 WheelIcon tempIcon = Instantiate(wheelIconPrefab, wheelTransform).GetComponent<WheelIcon>();
@@ -115,14 +115,14 @@ namespace CustomLorvavioScript
         {
 
             // Negative values wrap once from the end. Larger values wrap with the modulo.
-            value = value < 0 ? (int)selectables.Length + value : value % selectables.Length;
+            value = value < 0 ? selectables.Length + value : value % selectables.Length;
 
             _currectSelected = 1;
             int side = -1;
 
             // With 5 games, nextOffset is 2 and filling starts at slot -1 (the last slot), so the
             // saved game lands on slot 1, the selected one.
-            nextOffset = (int)selectables.Length / 2;
+            nextOffset = selectables.Length / 2;
             //We offset the value to the left to put it at the bottom element of the hidden wheel
             int lastElementPosition = _currectSelected - nextOffset;
             //We offset the position of out new default value so it ended up on the top of the cilcular menu
@@ -141,8 +141,8 @@ namespace CustomLorvavioScript
 
                 //The postion inside the object list
                 valuePosInMenu = valueWithOffset + i;
-                wheelPosInList = wheelPosInList < 0 ? (int)wheelIcons.Length + wheelPosInList : wheelPosInList % (int)wheelIcons.Length;
-                valuePosInMenu = valuePosInMenu < 0 ? (int)selectables.Length + valuePosInMenu : valuePosInMenu % (int)selectables.Length;
+                wheelPosInList = wheelPosInList < 0 ? wheelIcons.Length + wheelPosInList : wheelPosInList % wheelIcons.Length;
+                valuePosInMenu = valuePosInMenu < 0 ? selectables.Length + valuePosInMenu : valuePosInMenu % selectables.Length;
 
                 wheelIcons[wheelPosInList].spriteRenderer.sprite = selectables[valuePosInMenu].sprite;
                 wheelIcons[wheelPosInList].value = valuePosInMenu;
@@ -206,7 +206,7 @@ namespace CustomLorvavioScript
 
                 //Rotate the textures acording
                 // The incoming slot sits nextOffset past the new selection, one past the old one.
-                int valuePosInMenu = wheelIcons[_currectSelected].value - (int)side * ((int)nextOffset + 1);
+                int valuePosInMenu = wheelIcons[_currectSelected].value - (int)side * (nextOffset + 1);
 
 
                 _currectSelected -= (int)side;
@@ -218,12 +218,12 @@ namespace CustomLorvavioScript
                 {
                     _currectSelected = _currectSelected % wheelIcons.Length;
                 }
-                valuePosInMenu = valuePosInMenu < 0 ? (int)selectables.Length + valuePosInMenu : valuePosInMenu % (int)selectables.Length;
+                valuePosInMenu = valuePosInMenu < 0 ? selectables.Length + valuePosInMenu : valuePosInMenu % selectables.Length;
 
                 // The slot nextOffset away on the far side is out of view, so it receives the next
                 // game coming into view.
-                int wheelPosInList = _currectSelected - (int)side * (int)nextOffset;
-                wheelPosInList = wheelPosInList < 0 ? (int)wheelIcons.Length + wheelPosInList : wheelPosInList % (int)wheelIcons.Length;
+                int wheelPosInList = _currectSelected - (int)side * nextOffset;
+                wheelPosInList = wheelPosInList < 0 ? wheelIcons.Length + wheelPosInList : wheelPosInList % wheelIcons.Length;
 
                 wheelIcons[wheelPosInList].spriteRenderer.sprite = selectables[valuePosInMenu].sprite;
                 wheelIcons[wheelPosInList].value = valuePosInMenu;

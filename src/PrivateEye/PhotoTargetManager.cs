@@ -136,7 +136,7 @@ namespace PrivateEye
             // destroyed manager.
             Uno.SignalManager.Instance.UnsubscribeToSignal("FadeInComplete", InstructionsSignal);
             Uno.SignalManager.Instance.UnsubscribeToSignal("StartGame", OnGameStart);
-            Uno.SignalManager.Instance.UnsubscribeToSignal<int>("AddToScore", OnAddToScore); ;
+            Uno.SignalManager.Instance.UnsubscribeToSignal<int>("AddToScore", OnAddToScore);
             Uno.SignalManager.Instance.UnsubscribeToSignal("GameOver", OnGameOver);
         }
         public void InstructionsSignal()

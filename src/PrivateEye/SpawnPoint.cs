@@ -47,7 +47,7 @@ namespace PrivateEye
             // Each spawn picks a random state, giving varied offsets and animations from one
             // point.
             SpawnState state = m_states[UnityEngine.Random.Range(0, m_states.Length)];
-            GameObject gameObject = GameObject.Instantiate(prefab) as GameObject;
+            GameObject gameObject = GameObject.Instantiate(prefab);
             gameObject.name = prefab.name;
             gameObject.transform.parent = transform;
             gameObject.transform.localRotation = Quaternion.Euler(state.rotationOffset);

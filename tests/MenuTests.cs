@@ -336,11 +336,11 @@ public class MenuTests
     [Fact]
     public void ManualSceneFadesInAndCoinsCount()
     {
-        MarblesCoinhandler coins = null;
+        MarblesCoinHandler coins = null;
         Load(() =>
         {
             Add<ManualGameHandler>();
-            coins = Add<MarblesCoinhandler>();
+            coins = Add<MarblesCoinHandler>();
             coins.waitingTime = 0.5f;
             coins.timeShowUI = 0.5f;
             coins.textContainer = Add<Text>();

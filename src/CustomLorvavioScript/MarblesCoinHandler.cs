@@ -11,7 +11,7 @@ namespace CustomLorvavioScript
     /// <summary>
     /// Counts collected coins and fades the coin UI in after waitingTime seconds.
     /// </summary>
-    public class MarblesCoinhandler : MonoBehaviour
+    public class MarblesCoinHandler : MonoBehaviour
     {
         public float waitingTime = 3;
 
@@ -27,8 +27,8 @@ namespace CustomLorvavioScript
             instance = this;
         }
 
-        private static MarblesCoinhandler instance;
-        public static MarblesCoinhandler Instance
+        private static MarblesCoinHandler instance;
+        public static MarblesCoinHandler Instance
         {
             get
             {

@@ -164,18 +164,18 @@ namespace TheDrop
             }
 
             // calcualtes the force needed to hit target
-            Vector3 height = m_LaunchPos.position;
-            Vector3 distance = transform.position + transform.forward * m_LaunchDistance;
+            Vector3 launchPosition = m_LaunchPos.position;
+            Vector3 targetPosition = transform.position + transform.forward * m_LaunchDistance;
             // Uses the range formula v = sqrt(d * g / sin(2θ)). With d = 2, g = 9.81 and θ = 45°,
             // v is about 4.43. The angle must not be 0° or 90°, or the division blows up.
-            float fireForce = Mathf.Sqrt(Vector3.Distance(height, distance) * -Physics.gravity.y / Mathf.Sin(Mathf.Deg2Rad * m_LaunchAngle * 2));
+            float fireForce = Mathf.Sqrt(Vector3.Distance(launchPosition, targetPosition) * -Physics.gravity.y / Mathf.Sin(Mathf.Deg2Rad * m_LaunchAngle * 2));
 
             // calcualted the angle in relation to the rotation of the gameobject
             Quaternion rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0);
             rotation *= Quaternion.Euler(-m_LaunchAngle, 0, 0);
 
 
-            Vector3 pos = transform.transform.position;
+            Vector3 pos = transform.position;
 
 
             // Clamps the spawn height to between 4.9 and 5.95.
@@ -188,10 +188,10 @@ namespace TheDrop
 
         protected void PlaceReticle()
         {
-            Vector3 distance = transform.position + transform.forward * m_LaunchDistance;
+            Vector3 targetPosition = transform.position + transform.forward * m_LaunchDistance;
             // Creates the reticle once; as the launcher's child it then follows the launcher.
             if (m_ReticleInstance == null)
-                m_ReticleInstance = Instantiate(m_Reticle, distance, transform.rotation, this.transform);
+                m_ReticleInstance = Instantiate(m_Reticle, targetPosition, transform.rotation, this.transform);
 
         }
 

@@ -13,7 +13,7 @@ namespace CustomLorvavioScript
         public float timer = 1;
         public Vector3 destination;
         public Vector3 FinalRotation = new Vector3(0, -180, 0);
-        public Vector3 ChangeScaleVector = new Vector3(1, 1, 1);
+        public Vector3 ChangeScaleVector = Vector3.one;
         public bool ChangeScale;
         public Transform parentReference;
         // Start is called before the first frame update

@@ -10,7 +10,7 @@ namespace TheDrop
         #region Constant Rotation
         [SerializeField]
         protected bool m_UseLocalAxis;
-        public Vector3 m_RotationSpeed = new Vector3(0f, 0f, 0f);
+        public Vector3 m_RotationSpeed = Vector3.zero;
         #endregion
 
         #region Public Methods
